@@ -1,0 +1,14 @@
+namespace FennoVik
+{
+    /// <summary>
+    /// Implementers persist and restore their own settings.
+    /// </summary>
+    public interface ISavable
+    {
+        void SaveSettings();
+        void LoadSettings();
+    }
+
+
+
+}

@@ -85,6 +85,27 @@ namespace TelleTec
     #endregion Перечисления
 
     /// <summary>
+    /// Состояние текущей строки скрипта, которое возвращает GrPU2IfBlockIdent.IfDetectCurr
+    /// </summary>
+    public class StatusNeedCurStr
+    {
+        public TYPEDEVBASE[] arrRngAndNameIfBlc;    // тип блока на каждой глубине if
+        public CmdWork stopPars;
+        public TYPEDEVBASE devType;                 // тип текущей строки
+        public bool notIfFl;                        // строка не if/else/endif и лежит в нужной ветви
+        public int depthNeedTypIfBlock;             // глубина последнего блока ECN/GNU
+    }
+
+    /// <summary>
+    /// Положение строки в блоке if-else-endif
+    /// </summary>
+    public class PosInIfBlok
+    {
+        public int cntCurIfConstr;                  // +1 if, 0 else, -1 endif
+        public TYPEBLK curIfType;
+    }
+
+    /// <summary>
     /// Интерфейс вручения сохранения и загрузки (если надо)
     /// </summary>
     public interface ISavable

@@ -136,14 +136,15 @@ namespace TelleTec
                 }
                 if (numbRow > 2 * numbRowComp)
                 {
-                    // strOut1 and strOut2 are never cleared, so later groups compare strings
-                    // joined across all groups so far; strId is kept when the groups differ.
+                    // Each pair of groups is compared on its own, so the three are cleared after it.
                     numbRow = 1;
                     if (strOut1 == strOut2)
                     {
                         idDeletingRow += strId;
-                        strId = "";
                     }
+                    strId = "";
+                    strOut1 = "";
+                    strOut2 = "";
                 }
                 cntTab++;
             }

@@ -21,7 +21,8 @@ namespace TelleTec
         /// </summary>
         public int GetPosFirstChRegExp(string anyString, string regExpStr)
         {
-            Match firstMatch = new Regex(regExpStr).Match(anyString);
+            Regex re = new Regex(regExpStr);
+            Match firstMatch = re.Match(anyString);
             if (firstMatch.Success)
                 return firstMatch.Index;
             else return -1;

@@ -7,17 +7,10 @@ namespace Tests
 {
     public class GrDataBaseTests
     {
-        static string NewFolder()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(folder);
-            return folder;
-        }
-
         [Fact]
         public void SettingsAndLanguageSurviveTheFile()
         {
-            string folder = NewFolder();
+            string folder = HexFindParamTests.NewFolder();
             GrDataBase dataBase = new GrDataBase();
             dataBase.FormStructDSSettins();
             dataBase.NewRowTableOfAnyColumn(dataBase.dsSettings, "SETTINGS", "NAMEsETTING", "port", "VALUEsETTING", "COM1");
@@ -39,7 +32,7 @@ namespace Tests
         [Fact]
         public void AnyDataSetRowAddedUpdatedSavedAndDeleted()
         {
-            string folder = NewFolder();
+            string folder = HexFindParamTests.NewFolder();
             GrDataBase dataBase = new GrDataBase();
             DataSet dataSet = new DataSet("ANY");
             DataTable table = dataSet.Tables.Add("ROWS");

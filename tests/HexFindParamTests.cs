@@ -20,7 +20,7 @@ namespace Tests
             return bytes.ToArray();
         }
 
-        static string NewFolder()
+        internal static string NewFolder()
         {
             string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
@@ -57,7 +57,7 @@ namespace Tests
         }
 
         // A tick after the click has copied the header; the start button shows again once the search ended.
-        static void PumpUntilStarted(HexFindParam form)
+        static void PumpUntilEnded(HexFindParam form)
         {
             PumpUntil(() => form.Controls["tbxOutRes"].Text != "" && form.Controls["btnStart"].Visible);
             Pump(400);
@@ -75,7 +75,7 @@ namespace Tests
 
             using (HexFindParam form = StartSearch(folder, null))
             {
-                PumpUntilStarted(form);
+                PumpUntilEnded(form);
                 List<string> found = new List<string>(form.Controls["tbxOutRes"].Text.Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries));
                 found.RemoveAt(0);
                 found.Sort();
@@ -87,7 +87,7 @@ namespace Tests
 
             using (HexFindParam form = StartSearch(folder, "2B.{13}FF"))
             {
-                PumpUntilStarted(form);
+                PumpUntilEnded(form);
                 Assert.Equal("Ничего не найдено", form.Controls["tbxOutRes"].Text);
             }
         }

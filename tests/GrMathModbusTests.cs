@@ -87,8 +87,19 @@ namespace Tests
             Assert.Equal("incognito", pack.sourceCommandRes);
             Assert.Equal(0, pack.numberSlaveRes);
 
+            pack = modbus.ExtractDataModbus("01020105618B");
+            Assert.Equal("slave", pack.sourceCommandRes);
+            Assert.Equal(2, pack.typeMBComandRes);
+            Assert.Equal("05", pack.data);
+
+            pack = modbus.ExtractDataModbus("01020000000879CC");
+            Assert.Equal("master", pack.sourceCommandRes);
+            Assert.Equal(2, pack.typeMBComandRes);
+
             FennoVik.mbNAndLMBPack oldPack = new FennoVik.Modbus().ExtractDataModbus("018302C0F1");
             Assert.Equal("slaveReadErr", oldPack.sourceCommandRes);
+            oldPack = new FennoVik.Modbus().ExtractDataModbus("01020105618B");
+            Assert.Equal(2, oldPack.typeMBComandRes);
         }
     }
 }

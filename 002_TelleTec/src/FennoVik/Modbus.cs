@@ -140,7 +140,7 @@ namespace FennoVik
                         if ((myMath.CompareTwhooHex(ffdfdf.Substring(ffdfdf.Length - 4, 4), HexToCrcSum(ffdfdf.Substring(0, (6 + (Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(4, 2)))) * 2))))))
                         {
                             resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
-                            resMBcmd.typeMBComandRes = 1;
+                            resMBcmd.typeMBComandRes = 2;
                             resMBcmd.adresMBCellRes = null;
                             resMBcmd.safeCommadRes = ffdfdf;
                             resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(4, 2)));
@@ -158,7 +158,7 @@ namespace FennoVik
                         if ((myMath.CompareTwhooHex(ffd, ffd1)))
                         {
                             resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
-                            resMBcmd.typeMBComandRes = 1;
+                            resMBcmd.typeMBComandRes = 2;
                             resMBcmd.adresMBCellRes = ffdfdf.Substring(4, 4);
                             resMBcmd.safeCommadRes = ffdfdf;
                             resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(8, 4))) * 2;

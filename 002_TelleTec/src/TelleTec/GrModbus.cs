@@ -185,7 +185,7 @@ namespace TelleTec
                         if (myMath.CompareTwhooHex(tmpStrClear.Substring(tmpStrClear.Length - 4, 4), this.HexToCrcSum(tmpStrClear.Substring(0, 6 + (System.Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(4, 2)))) * 2))))
                         {
                             mbPackTR.numberSlaveRes = System.Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
-                            mbPackTR.typeMBComandRes = 1;
+                            mbPackTR.typeMBComandRes = 2;
                             mbPackTR.adresMBCellRes = null;
                             mbPackTR.safeCommadRes = tmpStrClear;
                             mbPackTR.cntByteData = System.Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(4, 2)));
@@ -208,7 +208,7 @@ namespace TelleTec
                         if (myMath.CompareTwhooHex(tmpFirstCrc, tmpSecCrc))
                         {
                             mbPackTR.numberSlaveRes = System.Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
-                            mbPackTR.typeMBComandRes = 1;
+                            mbPackTR.typeMBComandRes = 2;
                             mbPackTR.adresMBCellRes = tmpStrClear.Substring(4, 4);
                             mbPackTR.safeCommadRes = tmpStrClear;
                             mbPackTR.cntByteData = System.Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(8, 4))) * 2;

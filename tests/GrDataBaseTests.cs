@@ -50,6 +50,14 @@ namespace Tests
             dataBase.DeleteRowFromAnyTableOfID(readBack, "ROWS", "ID", 7);
             Assert.Equal(1, readBack.Tables["ROWS"].Rows.Count);
             Assert.Equal("8", readBack.Tables["ROWS"].Rows[0]["ID"]);
+
+            // A second delete after the first was kept, and an id above 32767.
+            dataBase.NewRowTableOfAnyColumn(readBack, "ROWS", "ID", "40000", "NAME", "c", "VALUE", "3");
+            readBack.AcceptChanges();
+            dataBase.DeleteRowFromAnyTableOfID(readBack, "ROWS", "ID", 8);
+            dataBase.DeleteRowFromAnyTableOfID(readBack, "ROWS", "ID", 40000);
+            readBack.AcceptChanges();
+            Assert.Equal(0, readBack.Tables["ROWS"].Rows.Count);
         }
 
         [Fact]

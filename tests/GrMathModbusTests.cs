@@ -11,6 +11,7 @@ namespace Tests
             GrMath math = new GrMath();
             Assert.Equal("7667584", math.HexToDec("74FF80"));
             Assert.Equal("-1", math.HexToDec(""));
+            Assert.Equal(4294967295L, math.HexToDecUInt("FFFFFFFF"));
             Assert.Equal("1111", math.HexToBin("0F"));
             Assert.Equal(10m, math.BinToDec("1010"));
             Assert.Equal("a001", math.BinToHex("1010000000000001"));
@@ -18,6 +19,7 @@ namespace Tests
             Assert.Equal("65 66 ", math.SimbToAsciiDec("AB"));
             Assert.Equal("41 a ", math.SimbToAsciiHex("A\n"));
             Assert.Equal("0000000000000110", math.binXor("101", "11"));
+            Assert.Equal("10010001101001010", math.binXor("10010001101000101", "1111"));
             Assert.Equal("A0", math.DelNulFromString("00A0"));
             Assert.Equal("0", math.DelNulFromString("000"));
             Assert.Equal("01Af", math.ConvertGarbageToClearHex("0x1-A f"));
@@ -39,6 +41,8 @@ namespace Tests
             FennoVik.Math oldMath = new FennoVik.Math();
             Assert.Equal("7667584", oldMath.HexToDec("74FF80"));
             Assert.Equal(3, oldMath.ValidatorStringHex("0G"));
+            Assert.Equal(4294967295L, oldMath.HexToDecUInt("FFFFFFFF"));
+            Assert.Equal("10010001101001010", oldMath.binXor("10010001101000101", "1111"));
         }
 
         [Fact]
@@ -80,7 +84,7 @@ namespace Tests
 
             pack = modbus.ExtractDataModbus("018302C0F1");
             Assert.Equal("slaveReadErr", pack.sourceCommandRes);
-            Assert.Equal(83, pack.typeMBComandRes);
+            Assert.Equal(0x83, pack.typeMBComandRes);
             Assert.Equal("02", pack.data);
 
             pack = modbus.ExtractDataModbus("01030000000AC5CE");

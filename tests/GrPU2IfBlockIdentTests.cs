@@ -57,6 +57,12 @@ namespace Tests
                 Assert.Equal(expected[i - first, 0], status.devType);
                 Assert.Equal(expected[i - first, 1], status.notIfFl);
             }
+
+            // Initialised again for other options, the other values are useless in == and != alike.
+            ident.IfDetectInit(ref script, first, LOCALPROP.TWOBOLE.ToString(), INTERCO_GNU.GNU3INTEG.ToString());
+            Assert.Equal(TYPEDEVBASE.EQuseless, ident.IfDetectCurr("  if (INTERCO_GNU == NOINTEGR)").devType);
+            ident.IfDetectCurr("  endif");
+            Assert.Equal(TYPEDEVBASE.NOEQuseless, ident.IfDetectCurr("  if (LOCALPROP != NODPNDHOLE)").devType);
         }
     }
 }

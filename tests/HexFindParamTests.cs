@@ -90,6 +90,22 @@ namespace Tests
                 PumpUntilEnded(form);
                 Assert.Equal("Ничего не найдено", form.Controls["tbxOutRes"].Text);
             }
+
+            // A match inside a byte has no time, and neither has one with fewer than four bytes before it.
+            using (HexFindParam form = StartSearch(folder, "1 11|^00"))
+            {
+                PumpUntilEnded(form);
+                Assert.Contains(Path.Combine(folder, "a.rlog") + "\t\t\t\r\n", form.Controls["tbxOutRes"].Text);
+                Assert.Contains(Path.Combine(folder, "c.rlog") + "\t\t\t\r\n", form.Controls["tbxOutRes"].Text);
+            }
+
+            // An invalid pattern and a missing folder end the search with the error listed.
+            foreach (string[] wrong in new[] { new[] { folder, "2B(" }, new[] { Path.Combine(folder, "none"), null } })
+                using (HexFindParam form = StartSearch(wrong[0], wrong[1]))
+                {
+                    PumpUntilEnded(form);
+                    Assert.Contains("\r\nОшибка: ", form.Controls["tbxOutRes"].Text);
+                }
         }
 
         [Fact]
@@ -109,6 +125,21 @@ namespace Tests
                 Assert.Equal("Всего 400", form.Controls["lblNFilesAll"].Text);
                 int processed = int.Parse(form.Controls["lblNFilesWork"].Text.Replace("Уже обработано ", ""));
                 Assert.InRange(processed, 1, 399);
+            }
+
+            // Start again while the stopped search still reads a large file: only the new search counts.
+            folder = NewFolder();
+            for (int i = 0; i < 3; i++)
+                File.WriteAllBytes(Path.Combine(folder, i + ".rlog"), new byte[10000000]);
+            using (HexFindParam form = StartSearch(folder, null))
+            {
+                PumpUntil(() => form.Controls["btnStop"].Visible);
+                ((Button)form.Controls["btnStop"]).PerformClick();
+                PumpUntil(() => form.Controls["btnStart"].Visible);
+                ((Button)form.Controls["btnStart"]).PerformClick();
+                PumpUntil(() => form.Controls["btnStop"].Visible);
+                PumpUntilEnded(form);
+                Assert.Equal("Уже обработано 3", form.Controls["lblNFilesWork"].Text);
             }
         }
     }

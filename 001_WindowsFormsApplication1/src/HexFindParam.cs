@@ -13,6 +13,10 @@ namespace WindowsFormsApplication1
         TelleTec.GrRegExp cpyRE = new TelleTec.GrRegExp();
         Thread _thread;
         string strOut = "";
+        // Copies of the three text boxes, taken on the UI thread when the search starts.
+        string strStartFldr = "";
+        string strExtFiltr = "";
+        string strRegExp = "";
         float iPaths = 0;
         int pbPath = 0;
         int nAllFiles = 0;
@@ -57,6 +61,12 @@ namespace WindowsFormsApplication1
 
         private void btnStart_Click(object sender, EventArgs e)
         {
+            // A stopped search ends only after its current file, so it is waited for here; two
+            // searches at once would share the counters and the output.
+            if (_thread != null) _thread.Join();
+            strStartFldr = tbxStartFldr.Text;
+            strExtFiltr = tbxExtFiltr.Text;
+            strRegExp = tbxRegExp.Text;
             strOut = "Стартуем поиск по выражению ---> " + tbxRegExp.Text + "\r\n";
             pbrPaths.Value = 0;
             pbPath = 0;
@@ -83,7 +93,17 @@ namespace WindowsFormsApplication1
             // nAllFiles and strOut to the UI every 300 ms.
             while (IsHandleCreated && !_stop)
             {
-                FindPaths();
+                try
+                {
+                    FindPaths();
+                }
+                catch (Exception ex)
+                {
+                    // An invalid pattern, a missing or closed folder or an unreadable file ends
+                    // the search; the error is listed after what was found before it.
+                    strOut += "Ошибка: " + ex.Message + "\r\n";
+                    _stop = true;
+                }
                 System.Threading.Thread.Sleep(100);
             }
         }
@@ -95,7 +115,7 @@ namespace WindowsFormsApplication1
             {
 
                 List<string> arrPaths = new List<string>();
-                arrPaths = GetAllPath(tbxStartFldr.Text, tbxExtFiltr.Text);
+                arrPaths = GetAllPath(strStartFldr, strExtFiltr);
                 nAllFiles = arrPaths.Count;
                 string strTime = "";
 
@@ -105,9 +125,9 @@ namespace WindowsFormsApplication1
                     // takes three characters, so the regular expression and the offsets below must
                     // count in that form.
                     string tHex = FileHex2Str(path);
-                    if (GetStatusNeedRE(tHex, tbxRegExp.Text))
+                    if (GetStatusNeedRE(tHex, strRegExp))
                     {
-                        strTime = GetTimeFindEven(tHex, tbxRegExp.Text);
+                        strTime = GetTimeFindEven(tHex, strRegExp);
                         strOut += path + "\t\t\t" + strTime + "\r\n";
                     }
                     iPaths++;
@@ -122,7 +142,7 @@ namespace WindowsFormsApplication1
                 }
                 // If strOut still holds only the start header, nothing matched, and the header is
                 // replaced by the "nothing found" text.
-                if (strOut == "Стартуем поиск по выражению ---> " + tbxRegExp.Text + "\r\n") strOut = "Ничего не найдено";
+                if (strOut == "Стартуем поиск по выражению ---> " + strRegExp + "\r\n") strOut = "Ничего не найдено";
                 // Setting _stop at the end of one pass makes both loops exit. The next timer tick
                 // then shows the Start button again.
                 _stop = true;
@@ -133,7 +153,7 @@ namespace WindowsFormsApplication1
         {
             bool resChekRE;
             // The pattern is compiled again for every file. An invalid pattern throws
-            // ArgumentException on the worker thread.
+            // ArgumentException, which ends the search in ThreadFindMain.
             System.Text.RegularExpressions.Regex re = new System.Text.RegularExpressions.Regex(regExpStr);
             if (re.Matches(jrnHex2Str).Count > 0)
                 resChekRE = true;
@@ -149,11 +169,11 @@ namespace WindowsFormsApplication1
 
             int iTimePos = cpyRE.GetPosFirstChRegExp(jrnHex2Str, regExpStr);
 
-            if (iTimePos != -1)
+            // A match that starts inside a byte or with fewer than four bytes before it has no time.
+            if (iTimePos >= 12 && iTimePos % 3 == 0)
             {
                 // Takes the 11 characters starting 12 before the match, which is four hex bytes
-                // written as "XX XX XX XX". With a match at 40, characters 28–38 are used. A match
-                // at 0 to 11 gives a negative start and Substring throws.
+                // written as "XX XX XX XX". With a match at 42, characters 30–40 are used.
                 outTime = jrnHex2Str.Substring(iTimePos - 12, 11);
                 int byte0 = Convert.ToInt16(outTime.Substring(0, 2), 16);
                 int byte1 = Convert.ToInt16(outTime.Substring(3, 2), 16);
@@ -174,7 +194,7 @@ namespace WindowsFormsApplication1
         {
             List <string> arrFiles = new List <string>();
             // The filter is a Directory.GetFiles search pattern such as "*.rlog", and the search
-            // includes all subfolders. A missing folder throws here on the worker thread.
+            // includes all subfolders. A missing folder throws here and ends the search.
             string [] tArrFls = Directory.GetFiles(entryPointPath, fileExt, SearchOption.AllDirectories);
             foreach (string fl in tArrFls)
             {

@@ -32,13 +32,13 @@ namespace FennoVik
                 return "-1";
             }
         }
-        public int HexToDecUInt(string anyHexNumb)
+        public long HexToDecUInt(string anyHexNumb)
         {
             if (anyHexNumb != "" && anyHexNumb.Length < 16)
             {
-                // Only the low 32 bits survive the cast, e.g. "1FFFFFFFF" gives -1, the same value
-                // returned for empty or too-long input.
-                return (int)Convert.ToInt64(anyHexNumb, 16);
+                // The value is never negative, e.g. "FFFFFFFF" gives 4294967295, so -1 is left to
+                // mean empty or too-long input.
+                return Convert.ToInt64(anyHexNumb, 16);
             }
             return -1;
         }
@@ -146,31 +146,35 @@ namespace FennoVik
         private string hexXor(string hexNamb1, string hexNamb2) 
         {
             string res = "";
-            // Both values go through the 16-bit binXor, so only 16 bits take part in the result.
+            // Both values go through binXor, which pads them to at least 16 bits.
             res = BinToHex(binXor(HexToBin(hexNamb1), HexToBin(hexNamb2)));
             return res;
         }
 
         /// <summary>
         /// произвести исключающее или для двух двоичнм чисел
-        /// возвращяет длину перую 16 символов
+        /// возвращяет строку длиной 16 символов или длиной большего числа
         /// </summary>
         public string binXor(string binNamb1, string binNamb2) 
         {
             string res = "";
-            byte n;
+            int n;
+            int lengthXor = 16;
+            if (binNamb1.Length > lengthXor) lengthXor = binNamb1.Length;
+            if (binNamb2.Length > lengthXor) lengthXor = binNamb2.Length;
 
-            // Each operand is left-padded to 16 characters so the digits line up by place value.
-            if (binNamb1.Length < 16 || binNamb2.Length < 16)
-            {//если длина обоих меньше 16
+            // Each operand is left-padded to 16 characters, or to the length of the longer one,
+            // so the digits line up by place value.
+            if (binNamb1.Length < lengthXor || binNamb2.Length < lengthXor)
+            {//если длина одного меньше lengthXor
                 int m = binNamb1.Length;//до если нужно наращиваем
-                while (m < 16)
+                while (m < lengthXor)
                 {
                     binNamb1 = "0" + binNamb1;
                     m++;
                 }
                 m = binNamb2.Length;
-                while (m < 16)
+                while (m < lengthXor)
                 {
                     binNamb2 = "0" + binNamb2;//до если нужно наращиваем
                     m++;
@@ -178,10 +182,9 @@ namespace FennoVik
             }
 
             n = 0;
-            // Exactly 16 positions are read, so the result is always 16 characters. Longer
-            // operands contribute only their first 16 characters. Example: "101" and "11" give
-            // "0000000000000110".
-            while (n < 16)
+            // lengthXor positions are read, so the result is 16 characters for short operands.
+            // Example: "101" and "11" give "0000000000000110".
+            while (n < lengthXor)
             {//если попались одинаковые цифры то пишем 0 в противном случае пишем 1
                 // A pair counts as equal only when both are "0" or both are "1"; any other
                 // character in a pair writes 1.

@@ -345,9 +345,8 @@ namespace FennoVik
                         if (((hexNumb.Substring(2, 2)) == "81") | ((hexNumb.Substring(2, 2)) == "82") | ((hexNumb.Substring(2, 2)) == "83") | ((hexNumb.Substring(2, 2)) == "84"))
                         {
                             resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
-                            // Convert.ToByte here parses decimal text, not hex, so "81" becomes
-                            // 81, not 0x81; any code with hex letters would throw.
-                            resMBcmd.typeMBComandRes = Convert.ToByte(hexNumb.Substring(2, 2));
+                            // The function code is stored as its hex value, 0x81 for "81".
+                            resMBcmd.typeMBComandRes = Convert.ToByte(hexNumb.Substring(2, 2), 16);
                             resMBcmd.adresMBCellRes = null;
                             resMBcmd.safeCommadRes = ffdfdf;
                             resMBcmd.cntByteData = 1;
@@ -359,7 +358,7 @@ namespace FennoVik
                         else if (((hexNumb.Substring(2, 2)) == "85") | ((hexNumb.Substring(2, 2)) == "86") | ((hexNumb.Substring(2, 2)) == "90"))
                         {
                             resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
-                            resMBcmd.typeMBComandRes = Convert.ToByte(hexNumb.Substring(2, 2));
+                            resMBcmd.typeMBComandRes = Convert.ToByte(hexNumb.Substring(2, 2), 16);
                             resMBcmd.adresMBCellRes = null;
                             resMBcmd.safeCommadRes = ffdfdf;
                             resMBcmd.cntByteData = 1;

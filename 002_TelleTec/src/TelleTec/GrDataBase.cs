@@ -218,9 +218,10 @@ namespace TelleTec
         {
             foreach (DataRow dataRow in dataSetAny.Tables[nameTable].Rows)
             {
-                // Convert.ToInt16 throws for ids above 32767 or non-numeric values. The break
-                // after Delete ends the loop before enumeration goes on.
-                if (value == Convert.ToInt16(dataRow[nameColumn].ToString()))
+                // A row deleted earlier is skipped, as its columns can no longer be read.
+                // Non-numeric ids throw. The break after Delete ends the loop before enumeration
+                // goes on.
+                if (dataRow.RowState != DataRowState.Deleted && value == Convert.ToInt32(dataRow[nameColumn].ToString()))
                 {
                     dataRow.Delete();
                     break;

@@ -28,15 +28,15 @@ namespace TelleTec
             else return "-1";
         }
         /// <summary>
-        /// Despite the name, the result is signed: the 64-bit value is cast to Int32 without a
-        /// check, so "FFFFFFFF" comes back as -1, the same as the error value.
+        /// The result is never negative, so "FFFFFFFF" gives 4294967295 and -1 is left to mean
+        /// empty or too long input.
         /// </summary>
-        public Int32 HexToDecUInt(string anyHexNumb)
+        public Int64 HexToDecUInt(string anyHexNumb)
         {
             if ((anyHexNumb != ""))
                 if (anyHexNumb.Length < 16)
                 {
-                    return (Int32)System.Convert.ToInt64(anyHexNumb, 16);
+                    return System.Convert.ToInt64(anyHexNumb, 16);
                 }
                 else return -1;
             else return -1;
@@ -145,20 +145,23 @@ namespace TelleTec
         {
             string resultXor = "";
             int i;
+            int lengthXor = 16;
+            if (binNamb1.Length > lengthXor) lengthXor = binNamb1.Length;
+            if (binNamb2.Length > lengthXor) lengthXor = binNamb2.Length;
             
-            // Pads both inputs on the left to 16 bits. Longer inputs are not cut down, so only
-            // their first 16 characters reach the loop below.
-            if (binNamb1.Length < 16 | binNamb2.Length < 16)
+            // Pads both inputs on the left to 16 bits, or to the length of the longer one, so the
+            // digits line up by place value.
+            if (binNamb1.Length < lengthXor | binNamb2.Length < lengthXor)
             {
                 i = binNamb1.Length;
-                while (i < 16)
+                while (i < lengthXor)
                 {
                     binNamb1 = "0" + binNamb1;
                     i++;
                 }
 
                 i = binNamb2.Length;
-                while (i < 16)
+                while (i < lengthXor)
                 {
                     binNamb2 = "0" + binNamb2;
                     i++;
@@ -166,8 +169,8 @@ namespace TelleTec
             }
 
             // Compares character by character: "0"/"0" or "1"/"1" gives "0", anything else gives
-            // "1". The result is always exactly 16 characters.
-            for (byte k = 0; k < 16; k++)
+            // "1". The result has that same length, 16 characters for short inputs.
+            for (int k = 0; k < lengthXor; k++)
             {
                 if (binNamb1.Substring(k, 1) == "0" & binNamb2.Substring(k, 1) == "0" | binNamb1.Substring(k, 1) == "1" & binNamb2.Substring(k, 1) == "1")
                 {

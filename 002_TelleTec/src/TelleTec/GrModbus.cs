@@ -436,9 +436,9 @@ namespace TelleTec
                         if (myMath.CompareTwhooHex(tmpStrClear.Substring(6, 4), this.HexToCrcSum(tmpStrClear.Substring(0, 6))))
                         {
                             mbPackTR.numberSlaveRes = System.Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
-                            // Reads the function text as decimal, so "81" gives 81, not 0x81 as
-                            // with the other types, which are stored as hex values.
-                            mbPackTR.typeMBComandRes = System.Convert.ToByte(hexNumb.Substring(2, 2));
+                            // The function code is stored as its hex value, 0x81 for "81", as with
+                            // the other types.
+                            mbPackTR.typeMBComandRes = System.Convert.ToByte(hexNumb.Substring(2, 2), 16);
                             mbPackTR.adresMBCellRes = null;
                             mbPackTR.safeCommadRes = tmpStrClear;
                             mbPackTR.cntByteData = 1;
@@ -458,7 +458,7 @@ namespace TelleTec
                         if (myMath.CompareTwhooHex(tmpStrClear.Substring(6, 4), this.HexToCrcSum(tmpStrClear.Substring(0, 6))))
                         {
                             mbPackTR.numberSlaveRes = System.Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
-                            mbPackTR.typeMBComandRes = System.Convert.ToByte(hexNumb.Substring(2, 2));
+                            mbPackTR.typeMBComandRes = System.Convert.ToByte(hexNumb.Substring(2, 2), 16);
                             mbPackTR.adresMBCellRes = null;
                             mbPackTR.safeCommadRes = tmpStrClear;
                             mbPackTR.cntByteData = 1;

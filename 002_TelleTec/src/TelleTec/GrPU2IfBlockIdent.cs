@@ -81,9 +81,7 @@ namespace TelleTec
             else if (localProp == LOCALPROP.TWOBOLE.ToString())
             {
                 localProp4NotEquNeedStatus = localProp4EquNeedStatus = localProp;
-                // Unlike the NODPNDHOLE branch, only the equal-useless pattern is set here; the
-                // not-equal one keeps whatever it held before.
-                localProp4EquUslesStatus = "("
+                localProp4EquUslesStatus = localProp4NotEquUslesStatus = "("
                     + LOCALPROP.HOLE11542 + "|"
                     + LOCALPROP.HOLE21904 + "|"
                     + LOCALPROP.SUREPRRNG + "|"
@@ -105,7 +103,7 @@ namespace TelleTec
             else if (intercoGnu == INTERCO_GNU.GNU3INTEG.ToString())
             {
                 intercoGnu4NotEquNeedStatus = intercoGnu4EquNeedStatus = intercoGnu;
-                intercoGnu4NotEquUslesStatus =
+                intercoGnu4EquUslesStatus = intercoGnu4NotEquUslesStatus =
                     "("
                     + INTERCO_GNU.NOINTEGR +
                     ")";

@@ -1,5 +1,5 @@
 // Stand-in for the office suite's CLI UNO assemblies, which no registry here serves: the nine
-// namespaces that 002_TelleTec/src/TelleTec/INTERCO_GNU.cs names, empty, since nothing of them is used.
+// namespaces that TelleTec/src/TelleTec/INTERCO_GNU.cs names, empty, since nothing of them is used.
 
 namespace unoidl.com.sun.star.lang { }
 namespace unoidl.com.sun.star.bridge { }

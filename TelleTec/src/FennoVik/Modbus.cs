@@ -59,16 +59,16 @@ namespace FennoVik
 
         /// <summary>MODBUС comand MS-0123456-SL10 write</summary>
         /// <param name="lengtResultHex">сколько Hex сивмолов должно быть в строке (по умолчанию = 1)</param>
-        /// <param name="нexString">Hex строка(2-значные)</param>
+        /// <param name="hexString">Hex строка(2-значные)</param>
         /// <returns>Дополняет строку ведущими нулями</returns>
-        private string AddAnyNull(byte lengtResultHex, string нexString)
+        private string AddAnyNull(byte lengtResultHex, string hexString)
         {
             char symbNull = '0';
 
-            for (int i = нexString.Length; i < lengtResultHex; i++)
-                нexString = symbNull + нexString;
+            for (int i = hexString.Length; i < lengtResultHex; i++)
+                hexString = symbNull + hexString;
 
-            return нexString;
+            return hexString;
         }
 
         /// <summary>Модуль определения типа ответа MOD-BUS МС-123456-SL10 </summary>
@@ -81,7 +81,7 @@ namespace FennoVik
             // anything shorter returns the empty pack.
             if (hexNumb.Length < 10) return resMBcmd; //не прочитали ничего, поэтому выходим
 
-            string ffdfdf;
+            string tmpStrClear;
 
             switch (hexNumb.Substring(2, 2)) 
             {
@@ -91,19 +91,19 @@ namespace FennoVik
                     // 18 characters.
                     if ((hexNumb.Length >= 6) && (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2 <= hexNumb.Length))
                     {
-                        ffdfdf = hexNumb.Substring(0, (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2));
+                        tmpStrClear = hexNumb.Substring(0, (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2));
                         // The CRC covers everything but its own 4 characters, the first 6+2N. The
                         // reply reading is tried first and the fixed 8-byte request reading
                         // second, because both can share a function code.
-                        if ((myMath.CompareTwhooHex(ffdfdf.Substring(ffdfdf.Length - 4, 4), HexToCrcSum(ffdfdf.Substring(0, (6 + (Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(4, 2)))) * 2))))))
+                        if ((myMath.CompareTwhooHex(tmpStrClear.Substring(tmpStrClear.Length - 4, 4), HexToCrcSum(tmpStrClear.Substring(0, (6 + (Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(4, 2)))) * 2))))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 1;
                             resMBcmd.adresMBCellRes = null;
-                            resMBcmd.safeCommadRes = ffdfdf;
-                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(4, 2)));
-                            resMBcmd.data = ffdfdf.Substring(6, (resMBcmd.cntByteData * 2));
-                            resMBcmd.lengMBPack = ffdfdf.Length;
+                            resMBcmd.safeCommadRes = tmpStrClear;
+                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(4, 2)));
+                            resMBcmd.data = tmpStrClear.Substring(6, (resMBcmd.cntByteData * 2));
+                            resMBcmd.lengMBPack = tmpStrClear.Length;
                             resMBcmd.sourceCommandRes = "slave";
                             break;
                         }
@@ -113,16 +113,16 @@ namespace FennoVik
                     // fails.
                     if (hexNumb.Length >= 16)
                     {
-                        ffdfdf = hexNumb.Substring(0, 16);
-                        if ((myMath.CompareTwhooHex(ffdfdf.Substring(12, 4), HexToCrcSum(ffdfdf.Substring(0, 12)))))
+                        tmpStrClear = hexNumb.Substring(0, 16);
+                        if ((myMath.CompareTwhooHex(tmpStrClear.Substring(12, 4), HexToCrcSum(tmpStrClear.Substring(0, 12)))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 1;
-                            resMBcmd.adresMBCellRes = ffdfdf.Substring(4, 4);
-                            resMBcmd.safeCommadRes = ffdfdf;
+                            resMBcmd.adresMBCellRes = tmpStrClear.Substring(4, 4);
+                            resMBcmd.safeCommadRes = tmpStrClear;
                             // Quantity times 2 is the length in hex characters, not a byte count.
                             // For example, a quantity of 0x0003 gives 6.
-                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(8, 4))) * 2;
+                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(8, 4))) * 2;
                             resMBcmd.data = "";
                             resMBcmd.lengMBPack = 16;
                             resMBcmd.sourceCommandRes = "master";
@@ -136,32 +136,32 @@ namespace FennoVik
                 case "02":
                     if ((hexNumb.Length >= 6) && (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2 <= hexNumb.Length))
                     {
-                        ffdfdf = hexNumb.Substring(0, (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2));
-                        if ((myMath.CompareTwhooHex(ffdfdf.Substring(ffdfdf.Length - 4, 4), HexToCrcSum(ffdfdf.Substring(0, (6 + (Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(4, 2)))) * 2))))))
+                        tmpStrClear = hexNumb.Substring(0, (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2));
+                        if ((myMath.CompareTwhooHex(tmpStrClear.Substring(tmpStrClear.Length - 4, 4), HexToCrcSum(tmpStrClear.Substring(0, (6 + (Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(4, 2)))) * 2))))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 2;
                             resMBcmd.adresMBCellRes = null;
-                            resMBcmd.safeCommadRes = ffdfdf;
-                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(4, 2)));
-                            resMBcmd.data = ffdfdf.Substring(6, (resMBcmd.cntByteData * 2));
-                            resMBcmd.lengMBPack = ffdfdf.Length;
+                            resMBcmd.safeCommadRes = tmpStrClear;
+                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(4, 2)));
+                            resMBcmd.data = tmpStrClear.Substring(6, (resMBcmd.cntByteData * 2));
+                            resMBcmd.lengMBPack = tmpStrClear.Length;
                             resMBcmd.sourceCommandRes = "slave";
                             break;
                         }
                     }
                     if (hexNumb.Length >= 16)
                     {
-                        ffdfdf = hexNumb.Substring(0, 16);
-                        string ffd = ffdfdf.Substring(12, 4);
-                        string ffd1 = HexToCrcSum(ffdfdf.Substring(0, 12));
-                        if ((myMath.CompareTwhooHex(ffd, ffd1)))
+                        tmpStrClear = hexNumb.Substring(0, 16);
+                        string tmpFirstCrc = tmpStrClear.Substring(12, 4);
+                        string tmpSecCrc = HexToCrcSum(tmpStrClear.Substring(0, 12));
+                        if ((myMath.CompareTwhooHex(tmpFirstCrc, tmpSecCrc)))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 2;
-                            resMBcmd.adresMBCellRes = ffdfdf.Substring(4, 4);
-                            resMBcmd.safeCommadRes = ffdfdf;
-                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(8, 4))) * 2;
+                            resMBcmd.adresMBCellRes = tmpStrClear.Substring(4, 4);
+                            resMBcmd.safeCommadRes = tmpStrClear;
+                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(8, 4))) * 2;
                             resMBcmd.data = "";
                             resMBcmd.lengMBPack = 16;
                             resMBcmd.sourceCommandRes = "master";
@@ -176,32 +176,32 @@ namespace FennoVik
                     {
                         // The frame is cut to its computed length; trailing characters from a
                         // following frame are ignored.
-                        ffdfdf = hexNumb.Substring(0, (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2));//cortage
-                        if ((myMath.CompareTwhooHex(ffdfdf.Substring(ffdfdf.Length - 4, 4), HexToCrcSum(ffdfdf.Substring(0, (6 + (Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(4, 2)))) * 2))))))
+                        tmpStrClear = hexNumb.Substring(0, (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2));//cortage
+                        if ((myMath.CompareTwhooHex(tmpStrClear.Substring(tmpStrClear.Length - 4, 4), HexToCrcSum(tmpStrClear.Substring(0, (6 + (Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(4, 2)))) * 2))))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 3;
                             resMBcmd.adresMBCellRes = null;
-                            resMBcmd.safeCommadRes = ffdfdf;
-                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(4, 2)));
-                            resMBcmd.data = ffdfdf.Substring(6, (resMBcmd.cntByteData * 2));
-                            resMBcmd.lengMBPack = ffdfdf.Length;
+                            resMBcmd.safeCommadRes = tmpStrClear;
+                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(4, 2)));
+                            resMBcmd.data = tmpStrClear.Substring(6, (resMBcmd.cntByteData * 2));
+                            resMBcmd.lengMBPack = tmpStrClear.Length;
                             resMBcmd.sourceCommandRes = "slave";
                             break;
                         }
                     }
                     if (hexNumb.Length >= 16)//ответ девайса как Request ведущего
                     {
-                        ffdfdf = hexNumb.Substring(0, 16);//cortage
-                        if ((myMath.CompareTwhooHex(ffdfdf.Substring(12, 4), HexToCrcSum(ffdfdf.Substring(0, 12)))))
+                        tmpStrClear = hexNumb.Substring(0, 16);//cortage
+                        if ((myMath.CompareTwhooHex(tmpStrClear.Substring(12, 4), HexToCrcSum(tmpStrClear.Substring(0, 12)))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 3;
-                            resMBcmd.adresMBCellRes = ffdfdf.Substring(4, 4);
-                            resMBcmd.safeCommadRes = ffdfdf;
+                            resMBcmd.adresMBCellRes = tmpStrClear.Substring(4, 4);
+                            resMBcmd.safeCommadRes = tmpStrClear;
                             // This branch uses Convert.ToInt32, while the other function codes use
                             // ToInt16, so larger quantities fit here.
-                            resMBcmd.cntByteData = (Convert.ToInt32(myMath.HexToDec(ffdfdf.Substring(8, 4)))) * 2;
+                            resMBcmd.cntByteData = (Convert.ToInt32(myMath.HexToDec(tmpStrClear.Substring(8, 4)))) * 2;
                             resMBcmd.data = "";
                             resMBcmd.lengMBPack = 16;
                             resMBcmd.sourceCommandRes = "master";
@@ -214,30 +214,30 @@ namespace FennoVik
                 case "04":
                     if ((hexNumb.Length >= 6) && (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2 <= hexNumb.Length))
                     {
-                        ffdfdf = hexNumb.Substring(0, (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2));
-                        if ((myMath.CompareTwhooHex(ffdfdf.Substring(ffdfdf.Length - 4, 4), HexToCrcSum(ffdfdf.Substring(0, (6 + (Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(4, 2)))) * 2))))))
+                        tmpStrClear = hexNumb.Substring(0, (10 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(4, 2)))) * 2));
+                        if ((myMath.CompareTwhooHex(tmpStrClear.Substring(tmpStrClear.Length - 4, 4), HexToCrcSum(tmpStrClear.Substring(0, (6 + (Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(4, 2)))) * 2))))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 4;
                             resMBcmd.adresMBCellRes = null;
-                            resMBcmd.safeCommadRes = ffdfdf;
-                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(4, 2)));
-                            resMBcmd.data = ffdfdf.Substring(6, (resMBcmd.cntByteData * 2));
-                            resMBcmd.lengMBPack = ffdfdf.Length;
+                            resMBcmd.safeCommadRes = tmpStrClear;
+                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(4, 2)));
+                            resMBcmd.data = tmpStrClear.Substring(6, (resMBcmd.cntByteData * 2));
+                            resMBcmd.lengMBPack = tmpStrClear.Length;
                             resMBcmd.sourceCommandRes = "slave";
                             break;
                         }
                     }
                     if (hexNumb.Length >= 16)
                     {
-                        ffdfdf = hexNumb.Substring(0, 16);
-                        if ((myMath.CompareTwhooHex(ffdfdf.Substring(12, 4), HexToCrcSum(ffdfdf.Substring(0, 12)))))
+                        tmpStrClear = hexNumb.Substring(0, 16);
+                        if ((myMath.CompareTwhooHex(tmpStrClear.Substring(12, 4), HexToCrcSum(tmpStrClear.Substring(0, 12)))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 4;
-                            resMBcmd.adresMBCellRes = ffdfdf.Substring(4, 4);
-                            resMBcmd.safeCommadRes = ffdfdf;
-                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(8, 4))) * 2;
+                            resMBcmd.adresMBCellRes = tmpStrClear.Substring(4, 4);
+                            resMBcmd.safeCommadRes = tmpStrClear;
+                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(8, 4))) * 2;
                             resMBcmd.data = "";
                             resMBcmd.lengMBPack = 16;
                             resMBcmd.sourceCommandRes = "master";
@@ -252,15 +252,15 @@ namespace FennoVik
                     // characters at 8 are the value written, not a count.
                     if (hexNumb.Length >= 16)
                     {
-                        ffdfdf = hexNumb.Substring(0, 16);
-                        if ((hexNumb.Length >= 16) && (myMath.CompareTwhooHex(ffdfdf.Substring(12, 4), HexToCrcSum(ffdfdf.Substring(0, 12)))))
+                        tmpStrClear = hexNumb.Substring(0, 16);
+                        if ((hexNumb.Length >= 16) && (myMath.CompareTwhooHex(tmpStrClear.Substring(12, 4), HexToCrcSum(tmpStrClear.Substring(0, 12)))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 5;
-                            resMBcmd.adresMBCellRes = ffdfdf.Substring(4, 4);
-                            resMBcmd.safeCommadRes = ffdfdf;
+                            resMBcmd.adresMBCellRes = tmpStrClear.Substring(4, 4);
+                            resMBcmd.safeCommadRes = tmpStrClear;
                             resMBcmd.cntByteData = 0;
-                            resMBcmd.data = ffdfdf.Substring(8, 4);
+                            resMBcmd.data = tmpStrClear.Substring(8, 4);
                             resMBcmd.lengMBPack = 16;
                             resMBcmd.sourceCommandRes = "masterWrite";
                             break;
@@ -272,15 +272,15 @@ namespace FennoVik
                 case "06":
                     if (hexNumb.Length >= 16)
                     {
-                        ffdfdf = hexNumb.Substring(0, 16);
-                        if ((myMath.CompareTwhooHex(ffdfdf.Substring(12, 4), HexToCrcSum(ffdfdf.Substring(0, 12)))))
+                        tmpStrClear = hexNumb.Substring(0, 16);
+                        if ((myMath.CompareTwhooHex(tmpStrClear.Substring(12, 4), HexToCrcSum(tmpStrClear.Substring(0, 12)))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 6;
-                            resMBcmd.adresMBCellRes = ffdfdf.Substring(4, 4);
-                            resMBcmd.safeCommadRes = ffdfdf;
+                            resMBcmd.adresMBCellRes = tmpStrClear.Substring(4, 4);
+                            resMBcmd.safeCommadRes = tmpStrClear;
                             resMBcmd.cntByteData = 0;
-                            resMBcmd.data = ffdfdf.Substring(8, 4);
+                            resMBcmd.data = tmpStrClear.Substring(8, 4);
                             resMBcmd.lengMBPack = 16;
                             resMBcmd.sourceCommandRes = "masterWrite";
                             break;
@@ -296,17 +296,17 @@ namespace FennoVik
                     // gives 22.
                     if ((hexNumb.Length >= 14) && (18 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(12, 2)))) * 2 <= hexNumb.Length))  //ответ девайса как вполне реальной машины
                     {
-                        ffdfdf = hexNumb.Substring(0, (18 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(12, 2)))) * 2));
+                        tmpStrClear = hexNumb.Substring(0, (18 + (Convert.ToByte(myMath.HexToDec(hexNumb.Substring(12, 2)))) * 2));
                         // The CRC covers the first 14+2N characters.
-                        if ((myMath.CompareTwhooHex(ffdfdf.Substring(ffdfdf.Length - 4, 4), HexToCrcSum(ffdfdf.Substring(0, (14 + (Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(12, 2)))) * 2))))))
+                        if ((myMath.CompareTwhooHex(tmpStrClear.Substring(tmpStrClear.Length - 4, 4), HexToCrcSum(tmpStrClear.Substring(0, (14 + (Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(12, 2)))) * 2))))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 16;
-                            resMBcmd.adresMBCellRes = ffdfdf.Substring(4, 4);
-                            resMBcmd.safeCommadRes = ffdfdf;
-                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(12, 2)));
-                            resMBcmd.data = ffdfdf.Substring(14, (resMBcmd.cntByteData * 2));
-                            resMBcmd.lengMBPack = ffdfdf.Length;
+                            resMBcmd.adresMBCellRes = tmpStrClear.Substring(4, 4);
+                            resMBcmd.safeCommadRes = tmpStrClear;
+                            resMBcmd.cntByteData = Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(12, 2)));
+                            resMBcmd.data = tmpStrClear.Substring(14, (resMBcmd.cntByteData * 2));
+                            resMBcmd.lengMBPack = tmpStrClear.Length;
                             resMBcmd.sourceCommandRes = "master10H";
                             break;
                         }
@@ -315,14 +315,14 @@ namespace FennoVik
                     // "slave10H"; it carries no data and no cell address.
                     if (hexNumb.Length >= 16)//ответ девайса как Request ведущего
                     {
-                       ffdfdf = hexNumb.Substring(0, 16);
-                        if ((myMath.CompareTwhooHex(ffdfdf.Substring(12, 4), HexToCrcSum(ffdfdf.Substring(0, 12)))))
+                       tmpStrClear = hexNumb.Substring(0, 16);
+                        if ((myMath.CompareTwhooHex(tmpStrClear.Substring(12, 4), HexToCrcSum(tmpStrClear.Substring(0, 12)))))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = 16;
                             resMBcmd.adresMBCellRes = null;
-                            resMBcmd.safeCommadRes = ffdfdf;
-                            resMBcmd.cntByteData = (Convert.ToInt16(myMath.HexToDec(ffdfdf.Substring(8, 4)))) * 2;
+                            resMBcmd.safeCommadRes = tmpStrClear;
+                            resMBcmd.cntByteData = (Convert.ToInt16(myMath.HexToDec(tmpStrClear.Substring(8, 4)))) * 2;
                             resMBcmd.data = "";
                             resMBcmd.lengMBPack = 16;
                             resMBcmd.sourceCommandRes = "slave10H";
@@ -336,33 +336,33 @@ namespace FennoVik
                     // Error reply layout is address, function (0x80 set), exception code and CRC,
                     // 10 characters. The length check at the top guarantees this Substring
                     // succeeds.
-                    ffdfdf = hexNumb.Substring(0, 10);
-                    if ((myMath.CompareTwhooHex(ffdfdf.Substring(6, 4), HexToCrcSum(ffdfdf.Substring(0, 6)))))
+                    tmpStrClear = hexNumb.Substring(0, 10);
+                    if ((myMath.CompareTwhooHex(tmpStrClear.Substring(6, 4), HexToCrcSum(tmpStrClear.Substring(0, 6)))))
                     {
                         // Error codes for read functions 01-04 and for write functions 05, 06 and
                         // 10 are reported separately. Other codes that pass the CRC keep the
                         // "incognito" label from the constructor, not an explicit one.
                         if (((hexNumb.Substring(2, 2)) == "81") | ((hexNumb.Substring(2, 2)) == "82") | ((hexNumb.Substring(2, 2)) == "83") | ((hexNumb.Substring(2, 2)) == "84"))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             // The function code is stored as its hex value, 0x81 for "81".
                             resMBcmd.typeMBComandRes = Convert.ToByte(hexNumb.Substring(2, 2), 16);
                             resMBcmd.adresMBCellRes = null;
-                            resMBcmd.safeCommadRes = ffdfdf;
+                            resMBcmd.safeCommadRes = tmpStrClear;
                             resMBcmd.cntByteData = 1;
                             // The data field holds the exception code.
-                            resMBcmd.data = ffdfdf.Substring(4, 2);
+                            resMBcmd.data = tmpStrClear.Substring(4, 2);
                             resMBcmd.lengMBPack = 10;
                             resMBcmd.sourceCommandRes = "slaveReadErr";
                         }
                         else if (((hexNumb.Substring(2, 2)) == "85") | ((hexNumb.Substring(2, 2)) == "86") | ((hexNumb.Substring(2, 2)) == "90"))
                         {
-                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(ffdfdf.Substring(0, 2)));
+                            resMBcmd.numberSlaveRes = Convert.ToByte(myMath.HexToDec(tmpStrClear.Substring(0, 2)));
                             resMBcmd.typeMBComandRes = Convert.ToByte(hexNumb.Substring(2, 2), 16);
                             resMBcmd.adresMBCellRes = null;
-                            resMBcmd.safeCommadRes = ffdfdf;
+                            resMBcmd.safeCommadRes = tmpStrClear;
                             resMBcmd.cntByteData = 1;
-                            resMBcmd.data = ffdfdf.Substring(4, 2);
+                            resMBcmd.data = tmpStrClear.Substring(4, 2);
                             resMBcmd.lengMBPack = 10;
                             resMBcmd.sourceCommandRes = "slaveWriteErr";
                         }

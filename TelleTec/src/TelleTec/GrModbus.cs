@@ -95,14 +95,14 @@ namespace TelleTec
             return result;
         }
 
-        private string AddAnyNull(byte lengtResultHex, string нexString)
+        private string AddAnyNull(byte lengtResultHex, string hexString)
         {
-            int lenSubSymb = нexString.Length;
+            int lenSubSymb = hexString.Length;
             for (int i = lenSubSymb; i < lengtResultHex; i = i + 1)
             {
-                нexString = "0" + нexString;
+                hexString = "0" + hexString;
             }
-            return нexString;
+            return hexString;
         }
 
         /// <summary>

@@ -72,7 +72,6 @@ namespace WindowsFormsApplication1
             pbPath = 0;
             iPaths = 0;
             nAllFiles = 0;
-            iPaths = 0;
 
             _thread = new Thread(ThreadFindMain);
             _thread.IsBackground = true;
@@ -104,7 +103,7 @@ namespace WindowsFormsApplication1
                     strOut += "Ошибка: " + ex.Message + "\r\n";
                     _stop = true;
                 }
-                System.Threading.Thread.Sleep(100);
+                Thread.Sleep(100);
             }
         }
 
@@ -114,8 +113,7 @@ namespace WindowsFormsApplication1
             while (this.IsHandleCreated && !_stop)
             {
 
-                List<string> arrPaths = new List<string>();
-                arrPaths = GetAllPath(strStartFldr, strExtFiltr);
+                List<string> arrPaths = GetAllPath(strStartFldr, strExtFiltr);
                 nAllFiles = arrPaths.Count;
                 string strTime = "";
 
@@ -179,7 +177,6 @@ namespace WindowsFormsApplication1
                 int byte1 = Convert.ToInt16(outTime.Substring(3, 2), 16);
                 int byte2 = Convert.ToInt16(outTime.Substring(6, 2), 16);
                 int byte3 = Convert.ToInt16(outTime.Substring(9, 2), 16);
-                outTime = "";
                 outTime = GetDay(byte3) + "." +
                          GetMonth(byte0, byte1) + "." +
                          GetYear(byte2, byte3) + "  " +
@@ -248,7 +245,7 @@ namespace WindowsFormsApplication1
         }
 
 
-        #region GetDateIn0A
+        #region GetDateTime
         private string GetSecond(int btTime0)
         {
             // The low six bits give the second, from 0 to 63. Minutes use the same mask, while
@@ -300,7 +297,7 @@ namespace WindowsFormsApplication1
 
         #endregion
 
-        #region Arrow0A
+        #region Освобождение ресурсов и конструктор форм
         /// <summary>
         /// Освободить все используемые ресурсы.
         /// </summary>

@@ -27,40 +27,10 @@ namespace TelleTec
 
         #region Event Intercepted
 
-        private EventHandler _EventHandlerIntercepted;
-
         /// <summary>
         /// Raises when interceptor accept the sequence.
         /// </summary>
-        public event EventHandler Intercepted
-        {
-            // Lock-free add: it retries the CompareExchange until no other thread has swapped the
-            // delegate between the read and the write.
-            add
-            {
-                EventHandler handler2;
-                EventHandler handler = _EventHandlerIntercepted;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler value2 = (EventHandler)Delegate.Combine(handler2, value);
-                    handler = Interlocked.CompareExchange<EventHandler>(ref _EventHandlerIntercepted, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-            remove
-            {
-                EventHandler handler2;
-                EventHandler handler = _EventHandlerIntercepted;
-                do
-                {
-                    handler2 = handler;
-                    EventHandler value2 = (EventHandler)Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange<EventHandler>(ref _EventHandlerIntercepted, value2, handler2);
-                }
-                while (handler != handler2);
-            }
-        }
+        public event EventHandler Intercepted;
 
         #endregion
 
@@ -114,7 +84,7 @@ namespace TelleTec
 
             // A match by substring lets extra events come before the sequence, for example
             // "16D;17D;65D;" still matches "17D;65D;".
-            bool sequenceCompleted = _SequenceInterceptor.ToString().Contains(_Sequence.ToString());
+            bool sequenceCompleted = _SequenceInterceptor.ToString().Contains(_Sequence);
 
             Trace.WriteLine(
                 (sequenceCompleted ? ">>>>>>>>>>>>>>> " : "")
@@ -133,18 +103,17 @@ namespace TelleTec
 
         protected void OnIntercepted(EventArgs e)
         {
-            SendOrPostCallback callback2 = delegate(object state)
+            SendOrPostCallback callback = delegate(object state)
             {
-                EventArgs e2 = (EventArgs)state;
-                EventHandler handlerIntercepted = _EventHandlerIntercepted;
+                EventHandler handlerIntercepted = Intercepted;
                 if (handlerIntercepted != null)
                 {
-                    handlerIntercepted(this, e2);
+                    handlerIntercepted(this, (EventArgs)state);
                 }
             };
             // Post is asynchronous: the handler runs later on the captured context, not inside
             // this polling call.
-            this._AsyncOperation.Post(callback2, e);
+            this._AsyncOperation.Post(callback, e);
         }
 
         #region Sequence

@@ -22,8 +22,7 @@ namespace FennoVik
             // negative number. A null argument passes the empty check and then throws at Length.
             if (anyHexNumb != ""&&anyHexNumb.Length<16)
             {
-                anyHexNumb = Convert.ToInt64(anyHexNumb, 16).ToString();
-                return anyHexNumb;
+                return Convert.ToInt64(anyHexNumb, 16).ToString();
             }
             else 
             {
@@ -48,11 +47,9 @@ namespace FennoVik
         /// </summary>
         public string HexToBin(string hexNumb)
         {
-            string res = null;
             // The output carries no leading zeros, e.g. "0F" gives "1111". Callers that need a
             // fixed width must pad, as binXor does.
-            res = (Convert.ToString(Convert.ToInt64(hexNumb, 16), 2));
-            return res;
+            return Convert.ToString(Convert.ToInt64(hexNumb, 16), 2);
         }
 
         /// <summary>
@@ -64,8 +61,7 @@ namespace FennoVik
             // FormatException.
             if (anyBinNumb != "")
             {
-                decimal res = (Convert.ToInt64(anyBinNumb, 2));
-                return res;
+                return Convert.ToInt64(anyBinNumb, 2);
             }
             else 
             {
@@ -77,10 +73,8 @@ namespace FennoVik
         /// </summary>
         public string BinToHex(string binNumb) 
         {
-            string res = "";
             // Parsed as Int32 and written in lowercase without padding, e.g. "00001010" gives "a".
-            res = Convert.ToString((Convert.ToInt32(binNumb, 2)),16);
-            return res;        
+            return Convert.ToString(Convert.ToInt32(binNumb, 2), 16);
         }
 
         public string DecToHex(decimal anyDecNumb)
@@ -127,13 +121,11 @@ namespace FennoVik
             {
                 byte[] AsciiDecValue = System.Text.Encoding.ASCII.GetBytes(anyText);
                 int i = 0;
-                string tempStr = "";
                 while (i < AsciiDecValue.Length)
                 {
                     // Bytes below 16 get one digit only, e.g. a line feed gives "a ". "AB" gives
                     // "41 42 ".
-                    tempStr = DecToHex((decimal)AsciiDecValue[i]) + " ";
-                    res += tempStr;
+                    res += DecToHex(AsciiDecValue[i]) + " ";
                     i++;
                 }
             }
@@ -145,10 +137,8 @@ namespace FennoVik
         /// </summary>
         private string hexXor(string hexNamb1, string hexNamb2) 
         {
-            string res = "";
             // Both values go through binXor, which pads them to at least 16 bits.
-            res = BinToHex(binXor(HexToBin(hexNamb1), HexToBin(hexNamb2)));
-            return res;
+            return BinToHex(binXor(HexToBin(hexNamb1), HexToBin(hexNamb2)));
         }
 
         /// <summary>
@@ -430,10 +420,9 @@ namespace FennoVik
             int i = 0;
             while (i < stringHex.Length) 
             {
-                // 48 is the code of '0', which UpperSimbHex returns for anything that is not a-f.
-                // A real '0' also takes this branch and is copied unchanged, so the result is the
-                // same.
-                if (UpperSimbHex(Convert.ToChar(stringHex.Substring(i,1))) != 48) 
+                // UpperSimbHex returns '0' for anything that is not a-f. A real '0' also takes
+                // this branch and is copied unchanged, so the result is the same.
+                if (UpperSimbHex(Convert.ToChar(stringHex.Substring(i,1))) != '0') 
                 {
                     res += UpperSimbHex(Convert.ToChar(stringHex.Substring(i, 1))).ToString();
                 }
@@ -543,7 +532,7 @@ namespace FennoVik
             while (i < stringHex.Length)
             {
                 // Any a-f makes this true; uppercase letters and digits return false.
-                if (UpperSimbHex(Convert.ToChar(stringHex.Substring(i, 1))) != 48) return true;
+                if (UpperSimbHex(Convert.ToChar(stringHex.Substring(i, 1))) != '0') return true;
                 i++;
             }
             return false;

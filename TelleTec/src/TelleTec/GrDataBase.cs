@@ -27,19 +27,16 @@ namespace TelleTec
             dataTableSettings.CaseSensitive = false;
             dataTableSettings.MinimumCapacity = 100;
 
-            DataColumn dataColumnIdSet_1 = null;
-            dataColumnIdSet_1 = dataTableSettings.Columns.Add("SETTINGiD", Type.GetType("System.Int32"));
+            DataColumn dataColumnIdSet_1 = dataTableSettings.Columns.Add("SETTINGiD", Type.GetType("System.Int32"));
             dataColumnIdSet_1.AllowDBNull = false;
             dataColumnIdSet_1.Unique = true;
             dataColumnIdSet_1.AutoIncrement = true;
 
-            DataColumn dataColumnNameSet_2 = null;
-            dataColumnNameSet_2 = dataTableSettings.Columns.Add("NAMEsETTING", Type.GetType("System.String"));
+            DataColumn dataColumnNameSet_2 = dataTableSettings.Columns.Add("NAMEsETTING", Type.GetType("System.String"));
             dataColumnNameSet_2.AllowDBNull = true;
             dataColumnNameSet_2.Unique = false;
 
-            DataColumn dataColumnUslovSet_3 = null;
-            dataColumnUslovSet_3 = dataTableSettings.Columns.Add("VALUEsETTING", Type.GetType("System.String"));
+            DataColumn dataColumnUslovSet_3 = dataTableSettings.Columns.Add("VALUEsETTING", Type.GetType("System.String"));
             dataColumnUslovSet_3.AllowDBNull = true;
             dataColumnUslovSet_3.Unique = false;
 
@@ -48,29 +45,24 @@ namespace TelleTec
             dataTableWordLang.CaseSensitive = false;
             dataTableWordLang.MinimumCapacity = 100;
 
-            DataColumn dataColumnIdWordLang_1 = null;
-            dataColumnIdWordLang_1 = dataTableWordLang.Columns.Add("LANGiD", Type.GetType("System.Int32"));
+            DataColumn dataColumnIdWordLang_1 = dataTableWordLang.Columns.Add("LANGiD", Type.GetType("System.Int32"));
             dataColumnIdWordLang_1.AllowDBNull = false;
             dataColumnIdWordLang_1.Unique = true;
             dataColumnIdWordLang_1.AutoIncrement = true;
 
-            DataColumn dataColumnWordContex_2 = null;
-            dataColumnWordContex_2 = dataTableWordLang.Columns.Add("NAMEcONTtEXT", Type.GetType("System.String"));
+            DataColumn dataColumnWordContex_2 = dataTableWordLang.Columns.Add("NAMEcONTtEXT", Type.GetType("System.String"));
             dataColumnWordContex_2.AllowDBNull = true;
             dataColumnWordContex_2.Unique = false;
 
-            DataColumn dataColumnRussian_3 = null;
-            dataColumnRussian_3 = dataTableWordLang.Columns.Add("LANGrUSSIAN", Type.GetType("System.String"));
+            DataColumn dataColumnRussian_3 = dataTableWordLang.Columns.Add("LANGrUSSIAN", Type.GetType("System.String"));
             dataColumnRussian_3.AllowDBNull = true;
             dataColumnRussian_3.Unique = false;
 
-            DataColumn dataColumnEnglish_4 = null;
-            dataColumnEnglish_4 = dataTableWordLang.Columns.Add("LANGeNGLISH", Type.GetType("System.String"));
+            DataColumn dataColumnEnglish_4 = dataTableWordLang.Columns.Add("LANGeNGLISH", Type.GetType("System.String"));
             dataColumnEnglish_4.AllowDBNull = true;
             dataColumnEnglish_4.Unique = false;
 
-            DataColumn dataColumnOther_5 = null;
-            dataColumnOther_5 = dataTableWordLang.Columns.Add("LANGoTHER", Type.GetType("System.String"));
+            DataColumn dataColumnOther_5 = dataTableWordLang.Columns.Add("LANGoTHER", Type.GetType("System.String"));
             dataColumnOther_5.AllowDBNull = true;
             dataColumnOther_5.Unique = false;
 		    #endregion
@@ -116,7 +108,6 @@ namespace TelleTec
             string strId = "";
             string strOut1 = "";
             string strOut2 = "";
-            int cntTab = 1;
 
             foreach (DataRow dataRow in dataSetAny.Tables[nameTable].Rows)
             {
@@ -146,7 +137,6 @@ namespace TelleTec
                     strOut1 = "";
                     strOut2 = "";
                 }
-                cntTab++;
             }
             return idDeletingRow;
         }

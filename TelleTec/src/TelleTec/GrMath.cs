@@ -21,8 +21,7 @@ namespace TelleTec
                 {
                     // Convert.ToInt64 with base 16 accepts upper or lower case digits and throws
                     // FormatException on any other character. Example: "74FF80" gives "7667584".
-                    anyHexNumb = System.Convert.ToInt64(anyHexNumb, 16).ToString();
-                    return anyHexNumb;
+                    return System.Convert.ToInt64(anyHexNumb, 16).ToString();
                 }
                 else return "-1" ;
             else return "-1";
@@ -47,8 +46,7 @@ namespace TelleTec
         {
             // The result has no leading zeros ("0F" gives "1111"), so callers that need a fixed
             // width must pad it themselves.
-            string temp = System.Convert.ToString(System.Convert.ToInt64(hexNumb, 16), 2);
-            return temp;
+            return System.Convert.ToString(System.Convert.ToInt64(hexNumb, 16), 2);
         }
 
         public decimal BinToDec(string anyBinNumb)
@@ -59,9 +57,7 @@ namespace TelleTec
             // Convert.
             if ((anyBinNumb != ""))
             {
-                decimal tempDecValue = System.Convert.ToInt64(anyBinNumb, 2);
-                
-                return tempDecValue;
+                return System.Convert.ToInt64(anyBinNumb, 2);
             }
             else
             {
@@ -71,11 +67,9 @@ namespace TelleTec
 
         public string BinToHex(string binNumb)
         {
-            string Temp = "";
             // Uses ToInt32, so input is limited to 32 bits. The hex result is lower case with no
             // leading zeros: "1010000000000001" gives "a001".
-            Temp = System.Convert.ToString(System.Convert.ToInt32(binNumb, 2), 16);
-            return Temp;
+            return System.Convert.ToString(System.Convert.ToInt32(binNumb, 2), 16);
         }
         public string DecToHex(decimal anyDecNumb)
         {
@@ -130,9 +124,7 @@ namespace TelleTec
 
         private string hexXor(string hexNamb1, string hexNamb2)
         {
-            string resTemp = "";
-            resTemp = BinToHex(binXor(HexToBin(hexNamb1), HexToBin(hexNamb2)));
-            return resTemp;
+            return BinToHex(binXor(HexToBin(hexNamb1), HexToBin(hexNamb2)));
         }
         /// <summary>
         /// Не проверяет на валидность данные она должна быть проверена  заранее через ValidatorStringbBin.
@@ -297,8 +289,6 @@ namespace TelleTec
         public string ConvertGarbageToClearHex(string stringAny)
         {
             int tmpIndexGarbageNum = 0;
-            int tmpCounterSimbolOfString = stringAny.Length;
-            int tmpIncCounterSimbolOfString = 0;
 
             // Берём символ, определяем что тот есть в наборе 
             // если нет, то удаляем из строки и – кол-ва символов в строке, 
@@ -314,7 +304,6 @@ namespace TelleTec
                     tmpIndexGarbageNum--;
                 }
                 tmpIndexGarbageNum++;
-                tmpIncCounterSimbolOfString++;
             }
             return stringAny;
         }

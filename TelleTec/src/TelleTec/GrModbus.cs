@@ -167,14 +167,10 @@ namespace TelleTec
                             mbPackTR.sourceCommandRes = "master";
                             break;
                         }
-                        {
-                            break;
-                        }
-                    }
-                    {
-                        mbPackTR.sourceCommandRes = "incognito";
                         break;
                     }
+                    mbPackTR.sourceCommandRes = "incognito";
+                    break;
 
                 case "02": //MS02SL10F
                     if ((hexNumb.Length >= 6) &
@@ -217,14 +213,10 @@ namespace TelleTec
                             mbPackTR.sourceCommandRes = "master";
                             break;
                         }
-                        {
-                            break;
-                        }
-                    }
-                    {
-                        mbPackTR.sourceCommandRes = "incognito";
                         break;
                     }
+                    mbPackTR.sourceCommandRes = "incognito";
+                    break;
 
                 case "03": //MS03SL10F
                     if ((hexNumb.Length >= 6) &
@@ -265,14 +257,10 @@ namespace TelleTec
                             mbPackTR.sourceCommandRes = "master";
                             break;
                         }
-                        {
-                            break;
-                        }
-                    }
-                    {
-                        mbPackTR.sourceCommandRes = "incognito";
                         break;
                     }
+                    mbPackTR.sourceCommandRes = "incognito";
+                    break;
 
                 case "04": //MS04SL10F
                     if ((hexNumb.Length >= 6) &
@@ -313,14 +301,10 @@ namespace TelleTec
                             mbPackTR.sourceCommandRes = "master";
                             break;
                         }
-                        {
-                            break;
-                        }
-                    }
-                    {
-                        mbPackTR.sourceCommandRes = "incognito";
                         break;
                     }
+                    mbPackTR.sourceCommandRes = "incognito";
+                    break;
 
                 case "05": //MS05SL10F
                     // Single writes have only the 8-byte shape. The data field is the 4-character
@@ -340,14 +324,10 @@ namespace TelleTec
                             mbPackTR.sourceCommandRes = "masterWrite";
                             break;
                         }
-                        {
-                            break;
-                        }
-                    }
-                    {
-                        mbPackTR.sourceCommandRes = "incognito";
                         break;
                     }
+                    mbPackTR.sourceCommandRes = "incognito";
+                    break;
 
                 case "06": //MS06SL10F
                     if (hexNumb.Length >= 16)
@@ -368,14 +348,10 @@ namespace TelleTec
                             mbPackTR.sourceCommandRes = "masterWrite";
                             break;
                         }
-                        {
-                            break;
-                        }
-                    }
-                    {
-                        mbPackTR.sourceCommandRes = "incognito";
                         break;
                     }
+                    mbPackTR.sourceCommandRes = "incognito";
+                    break;
 
                 case "10":
                     // For function 10, the master request carries the start address, quantity and
@@ -416,14 +392,10 @@ namespace TelleTec
                             mbPackTR.sourceCommandRes = "slave10H";
                             break;
                         }
-                        {
-                            break;
-                        }
-                    }
-                    {
-                        mbPackTR.sourceCommandRes = "incognito";
                         break;
                     }
+                    mbPackTR.sourceCommandRes = "incognito";
+                    break;
 
                 case "81": //MS01SL81F
                 case "82": //MS02SL82F
@@ -446,9 +418,7 @@ namespace TelleTec
                             mbPackTR.lengMBPack = 10;
                             mbPackTR.sourceCommandRes = "slaveReadErr";
                         }
-                        {
-                            break;
-                        }
+                        break;
                     }
                 case "85": //MS01SL85F
                 case "86": //MS02SL86F
@@ -466,9 +436,7 @@ namespace TelleTec
                             mbPackTR.lengMBPack = 10;
                             mbPackTR.sourceCommandRes = "slaveWriteErr";
                         }
-                        {
-                            break;
-                        }
+                        break;
                     }
                 default:
                     {

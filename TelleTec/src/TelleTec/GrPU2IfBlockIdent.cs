@@ -119,7 +119,7 @@ namespace TelleTec
         public StatusNeedCurStr IfDetectCurr(string curStrFile)
         {
             TYPEBLK curIfType;
-            PosInIfBlok posIf = new PosInIfBlok();
+            PosInIfBlok posIf;
             #region if то
             // Non-short-circuit | evaluates all three regexes; when several match,
             // GetInfoAboutIfBlok lets the last check win (endif over else over if).

@@ -15,7 +15,7 @@ using unoidl.com.sun.star.presentation;
 namespace TelleTec
 {
     /// <summary>
-    /// Holds two values; nothing in this file uses it.
+    /// Тип взаимодействия устройства (INTERCO_GNU в скрипте): NOINTEGR - без взаимодействия, или GNU3INTEG
     /// </summary>
     public enum INTERCO_GNU { NOINTEGR, GNU3INTEG }
 }
